@@ -1,0 +1,9 @@
+namespace FenroTo.Constants;
+
+public enum SensorDataType
+{
+    All,
+    Weather,
+    WaterQuality,
+    WaterColumn
+}

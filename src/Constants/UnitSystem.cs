@@ -1,0 +1,7 @@
+namespace FenroTo.Constants;
+
+public enum UnitSystem
+{
+    Metric,
+    Imperial
+}

@@ -1,0 +1,22 @@
+using System.Collections.ObjectModel;
+using FenroTo.ViewModel;
+
+namespace FenroTo.Converters
+{
+    public class WindGustValueConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            if (value is ObservableCollection<Sensor> sensors)
+            {
+                var windGustSensor = sensors.FirstOrDefault(s =>
+                    s.Name.Contains("Wind Gust", StringComparison.OrdinalIgnoreCase));
+                return windGustSensor?.Value.ToString("F1") ?? "0.0";
+            }
+            return "0.0";
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) =>
+            throw new NotImplementedException();
+    }
+}

@@ -1,0 +1,7 @@
+namespace FenroTo.Services.Interfaces
+{
+    public interface ISensorData
+    {
+        Task<string> GetSensorData(string urlEndPoint);
+    }
+}

@@ -1,0 +1,75 @@
+namespace FenroTo.ViewModel
+{
+    public class WeatherViewModel : MendotaBuoyViewModelBase
+    {
+        /// <summary>
+        /// Not stored: each read maps the current PreferredWeatherRadarSite through
+        /// WeatherRadarService, so a change notification is all the binding needs to pick up a new
+        /// site.
+        /// </summary>
+        public string PreferredRadarUrl
+        {
+            get
+            {
+                return Services.WeatherRadarService.GetRadarUrl(_appSettings.PreferredWeatherRadarSite);
+            }
+        }
+
+        public WeatherViewModel(
+            Services.Interfaces.IDeviceDataService deviceDataService,
+            Services.Interfaces.IInstrumentStatusService statusService,
+            Services.Interfaces.IAppSettings appSettings,
+            Services.Interfaces.IAppStateService appStateService,
+            Microsoft.Extensions.Logging.ILogger<WeatherViewModel> logger)
+            : base(deviceDataService, statusService, appSettings, appStateService, logger)
+        {
+            // Listen for setting changes to notify the binding that the URL has changed
+            _appSettings.SettingsChanged += OnWeatherSettingsChanged;
+        }
+
+        private void OnWeatherSettingsChanged(object? sender, Services.Interfaces.SettingsChangedEventArgs e)
+        {
+            // Only radar-site changes raise the notification; other settings leave the bound URL
+            // alone.
+            if (e.SettingName == nameof(Services.Interfaces.IAppSettings.PreferredWeatherRadarSite))
+            {
+                OnPropertyChanged(nameof(PreferredRadarUrl));
+            }
+        }
+
+        /// <summary>
+        /// Unsubscribe so the settings event no longer references this instance once it is
+        /// disposed.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _appSettings.SettingsChanged -= OnWeatherSettingsChanged;
+            }
+
+            base.Dispose(disposing);
+        }
+    }
+}
+
+namespace FenroTo.TemplateSelectors
+{
+    public class SensorTemplateSelector : DataTemplateSelector
+    {
+        public DataTemplate? WeatherTemplate { get; set; }
+        public DataTemplate? WaterQualityTemplate { get; set; }
+
+        protected override DataTemplate? OnSelectTemplate(object item, BindableObject container)
+        {
+            // Every SensorType other than Weather maps to WaterQualityTemplate. Either template is
+            // null until it is assigned.
+            if (item is ViewModel.Sensor s)
+            {
+                return s.Type == ViewModel.SensorType.Weather ? WeatherTemplate : WaterQualityTemplate;
+            }
+            // Default to weather template if type is unknown
+            return WeatherTemplate;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using Microsoft.Maui.Controls;
+
+namespace FenroTo.Views;
+
+public partial class DeviceStatusTestPanel : ContentView
+{
+    public DeviceStatusTestPanel()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,14 @@
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
+using FenroTo.Models;
+using FenroTo.ViewModel;
+
+namespace FenroTo.Views;
+
+public partial class DeviceStatusView : ContentView
+{
+    public DeviceStatusView()
+    {
+        InitializeComponent();
+    }
+}

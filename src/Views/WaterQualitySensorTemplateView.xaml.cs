@@ -1,0 +1,11 @@
+using FenroTo.ViewModel;
+
+namespace FenroTo.Views;
+
+public partial class WaterQualitySensorTemplateView : ContentView
+{
+	public WaterQualitySensorTemplateView()
+	{
+		InitializeComponent();
+	}
+}

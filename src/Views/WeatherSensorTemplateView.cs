@@ -1,0 +1,9 @@
+namespace FenroTo.Views;
+
+public partial class WeatherSensorTemplateView : ContentView
+{
+	public WeatherSensorTemplateView()
+	{
+		InitializeComponent();
+	}
+}
