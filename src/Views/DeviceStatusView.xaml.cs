@@ -1,6 +1,5 @@
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
-using FenroTo.Models;
 using FenroTo.ViewModel;
 
 namespace FenroTo.Views;

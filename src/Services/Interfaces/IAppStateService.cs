@@ -60,5 +60,10 @@ namespace FenroTo.Services.Interfaces
         /// <param name="statusLoader">Function to load status from API</param>
         /// <returns>The instrument status</returns>
         Task<InstrumentStatus> EnsureInstrumentStatusLoadedAsync(Func<Task<InstrumentStatus>> statusLoader);
+
+        /// <summary>
+        /// Changes whenever a buoy or tower refresh time changes
+        /// </summary>
+        (DateTime?, DateTime?) RefreshNotificationTrigger { get; }
     }
 }

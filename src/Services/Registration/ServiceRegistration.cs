@@ -1,6 +1,7 @@
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.DependencyInjection.Extensions;
 using FenroTo.Services.Interfaces;
+using FenroTo.Settings;
 
 namespace FenroTo.Services.Registration;
 
