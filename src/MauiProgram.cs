@@ -15,11 +15,10 @@ public static class MauiProgram
         var builder = MauiApp.CreateBuilder();
         builder.UseMauiApp<App>();
 
-        // The MetObs API address: FENROTO_API_BASE_URL where it is set, else the public API
-        builder.Services.AddSingleton(new AppConfig
-        {
-            ApiBaseUrl = Environment.GetEnvironmentVariable("FENROTO_API_BASE_URL") ?? DeviceConstants.MetobsSiteUrl
-        });
+        // The MetObs API address: FENROTO_API_BASE_URL where it is set, else the public API. It ends with "/"
+        // so that the requests' relative URLs keep its last path segment.
+        string apiBaseUrl = Environment.GetEnvironmentVariable("FENROTO_API_BASE_URL") ?? DeviceConstants.MetobsSiteUrl;
+        builder.Services.AddSingleton(new AppConfig { ApiBaseUrl = apiBaseUrl.TrimEnd('/') + "/" });
 
         builder.Services
             .AddSensorServices()

@@ -1,3 +1,4 @@
+using FenroTo.Constants;
 using FenroTo.Services.Interfaces;
 
 namespace FenroTo.Services;
@@ -31,7 +32,7 @@ public class ApiRequestBuilder : IApiRequestBuilder
         // The DateTime is written as given, with no zone suffix and no fractional seconds, so its
         // Kind is ignored. For example, 14:05:30.750 is sent as "14:05:30".
         string timeRange = $"begin={startTime:yyyy-MM-ddTHH:mm:ss}&end={endTime:yyyy-MM-ddTHH:mm:ss}";
-        return $"https://metobs.zalbefen.wisc.edu/api/data.json?site=mendota&inst=buoy&{BuoySensorSymbols}&{timeRange}&{OrderParam}";
+        return $"{DeviceConstants.MetobsDataQueryJson}?site={DeviceConstants.MendotaSiteId}&inst={DeviceConstants.MendotaBuoyDeviceId}&{BuoySensorSymbols}&{timeRange}&{OrderParam}";
     }
 
     /// <summary>
@@ -44,6 +45,6 @@ public class ApiRequestBuilder : IApiRequestBuilder
     {
         // Same time-range format as the buoy URL. Keep the two in step.
         string timeRange = $"begin={startTime:yyyy-MM-ddTHH:mm:ss}&end={endTime:yyyy-MM-ddTHH:mm:ss}";
-        return $"https://metobs.zalbefen.wisc.edu/api/data.json?site=galrazo&inst=tower&{TowerSensorSymbols}&{timeRange}&{OrderParam}";
+        return $"{DeviceConstants.MetobsDataQueryJson}?site={DeviceConstants.GalrazoTowerSiteId}&inst={DeviceConstants.GalrazoTowerDeviceId}&{TowerSensorSymbols}&{timeRange}&{OrderParam}";
     }
 }

@@ -55,7 +55,7 @@ public class InstrumentStatusService : IInstrumentStatusService
 
             _logger.LogInformation("Getting status for {SiteId}/{Instrument}", siteId, instrument);
 
-            string endpoint = $"{"https://metobs.example/api"}/status/{siteId}/{instrument}.json";
+            string endpoint = $"status/{siteId}/{instrument}.json";
             HttpResponseMessage response = await _httpClient.GetAsync(endpoint);
             response.EnsureSuccessStatusCode();
 

@@ -22,6 +22,7 @@ public static class ServiceRegistration
         {
             var appSettings = serviceProvider.GetRequiredService<IAppSettings>();
             client.Timeout = TimeSpan.FromSeconds(appSettings.RequestTimeoutSeconds);
+            client.BaseAddress = new Uri(appSettings.ApiSiteUrl);
             client.DefaultRequestHeaders.Add("Accept", "application/json");
             client.DefaultRequestHeaders.Add("User-Agent", "FenroTo/1.0");
         });
