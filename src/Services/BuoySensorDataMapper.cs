@@ -76,7 +76,7 @@ namespace FenroTo.Services
             _sensorAccessors.Add("chlorophyll_ysi", data => data.ChlorophyllYsi);
             _sensorAccessors.Add("phycocyanin_ysi", data => data.PhycocyaninYsi);
             _sensorAccessors.Add("spcond", data => data.Spcond);
-            _sensorAccessors.Add("pco2ppm_avg", data => data.DoRaw2);
+            _sensorAccessors.Add("pco2ppm_avg", data => data.Pco2ppmAvg);
             _sensorAccessors.Add("pco2volt_avg", data => data.Pco2voltAvg);
             _sensorAccessors.Add("fdom", data => data.Fdom);
             _sensorAccessors.Add("par_above_avg", data => data.ParAboveAvg);

@@ -232,7 +232,7 @@ public partial class MendotaBuoyViewModelBase : ObservableObject, IDisposable
                 
                 // Update device in shared state
                 _appStateService.LastBuoyData = CurrentDevice;
-                _appStateService.LastBuoyDataRefreshed = null;
+                _appStateService.LastBuoyDataRefreshed = DateTime.Now;
             }
             else
             {
@@ -350,7 +350,7 @@ public partial class MendotaBuoyViewModelBase : ObservableObject, IDisposable
                 {
                     CurrentDevice = await _deviceDataService.GetLatestBuoyDataAsync(SensorDataType.All);
                     _appStateService.LastBuoyData = CurrentDevice;
-                    _appStateService.LastBuoyDataRefreshed = null;
+                    _appStateService.LastBuoyDataRefreshed = DateTime.Now;
                     _logger.LogInformation("Successfully updated display with new unit system");
                 }
                 catch (Exception ex)

@@ -231,7 +231,7 @@ public partial class TowerDataViewModel : ObservableObject, IDisposable
                 
                 if (CurrentDevice?.Sensors?.Count > 0)
                 {
-					_appStateService.LastTowerDataRefreshed = null;
+					_appStateService.LastTowerDataRefreshed = DateTime.Now;
                 }
                 else
                 {

@@ -20,6 +20,9 @@ public sealed class HostSession
 
     public Shell Shell => (Shell)_window.Page!;
 
+    /// <summary>The app's own container.</summary>
+    public IServiceProvider Services => _window.Handler!.MauiContext!.Services;
+
     /// <summary>Where screens go; the console by default.</summary>
     public TextWriter Output { get; set; } = Console.Out;
 
