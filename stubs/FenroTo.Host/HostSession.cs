@@ -1,7 +1,6 @@
 // Stands in for the phone's platform: starts the app as a phone's OS would, and turns typed commands into taps, typing and lifecycle events.
 using System.Diagnostics;
 using System.Globalization;
-using System.Reflection;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Extensions.DependencyInjection;
 
@@ -144,18 +143,8 @@ public sealed class HostSession
                 case RadioButton radio when radio.Content?.ToString() == text:
                     radio.IsChecked = true;
                     return;
-                case Label label when label.Text == text:
-                    // The tap lands on the label, or on the nearest parent that recognises taps
-                    for (Element? target = label; target != null; target = target.Parent)
-                    {
-                        if (target is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is { } tap)
-                        {
-                            typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.NonPublic)!
-                                .Invoke(tap, [view, null]);
-                            return;
-                        }
-                    }
-                    break;
+                case Label label when label.Text == text && Host.Screen.Tap(label):
+                    return;
             }
         }
 

@@ -1,5 +1,5 @@
 // Stands in for the phone's platform: draws the current screen as text, and finds what a tap or a keyboard reaches.
-using System.Collections;
+using System.Reflection;
 using System.Text;
 using FenroTo.Controls;
 
@@ -54,7 +54,8 @@ public static class Screen
 
     private static bool HasItems(ItemsView list) => list.ItemsSource?.Cast<object>().Any() == true;
 
-    private static List<string> Lines(Element element)
+    /// <summary>The element's visible text, a line each.</summary>
+    public static List<string> Lines(Element element)
     {
         if (element is VisualElement { IsVisible: false })
             return [];
@@ -121,6 +122,21 @@ public static class Screen
             lines.Add("  • " + string.Join(" | ", Lines(view)));
         }
         return lines;
+    }
+
+    /// <summary>A tap on the element: it reaches the element, or the nearest parent that recognises taps.</summary>
+    public static bool Tap(Element element)
+    {
+        for (Element? target = element; target != null; target = target.Parent)
+        {
+            if (target is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is { } tap)
+            {
+                typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.NonPublic)!
+                    .Invoke(tap, [view, null]);
+                return true;
+            }
+        }
+        return false;
     }
 
     private static string? ImageName(ImageSource? source) => source is FileImageSource file ? file.File : source?.ToString();
