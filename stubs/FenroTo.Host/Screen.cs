@@ -39,9 +39,7 @@ public static class Screen
     {
         if (element is StructuredItemsView list)
         {
-            // A phone's list view takes its header and empty view in as children when it shows them
-            foreach (var part in new[] { list.Header, list.EmptyView }.OfType<Element>().Where(part => part.Parent == null))
-                list.AddLogicalChild(part);
+            AttachParts(list);
             if (list.Header is Element header)
                 yield return header;
             if (!HasItems(list) && list.EmptyView is Element empty)
@@ -50,6 +48,13 @@ public static class Screen
         }
         foreach (var child in ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>())
             yield return child;
+    }
+
+    /// <summary>A phone's list view takes its header and empty view in as children when it shows them.</summary>
+    private static void AttachParts(StructuredItemsView list)
+    {
+        foreach (var part in new[] { list.Header, list.EmptyView }.OfType<Element>().Where(part => part.Parent == null))
+            list.AddLogicalChild(part);
     }
 
     private static bool HasItems(ItemsView list) => list.ItemsSource?.Cast<object>().Any() == true;
@@ -97,7 +102,7 @@ public static class Screen
 
     private static List<string> ListLines(StructuredItemsView list)
     {
-        _ = Children(list).ToList();
+        AttachParts(list);
         var lines = list.Header is Element header ? Lines(header) : [];
         if (!HasItems(list))
         {
