@@ -229,6 +229,10 @@ public partial class MendotaBuoyViewModelBase : ObservableObject, IDisposable
                     // Operational but no data
                     DeviceStatus.SetTemporaryIssueState("The buoy is operational but data is temporarily unavailable. Please try again later.");
                 }
+                else
+                {
+                    DeviceStatus.SetReadyState();
+                }
                 
                 // Update device in shared state
                 _appStateService.LastBuoyData = CurrentDevice;

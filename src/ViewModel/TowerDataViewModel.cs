@@ -232,6 +232,7 @@ public partial class TowerDataViewModel : ObservableObject, IDisposable
                 if (CurrentDevice?.Sensors?.Count > 0)
                 {
 					_appStateService.LastTowerDataRefreshed = DateTime.Now;
+					DeviceStatus.SetReadyState();
                 }
                 else
                 {

@@ -128,6 +128,24 @@ public class BuoyTabsTests
     }
 
     [Fact]
+    public async Task An_operational_buoy_without_data_is_a_temporary_issue_until_a_refresh_brings_data()
+    {
+        await using var api = await TestApi.StartAsync();
+        await api.PutStatusAsync("mendota", "buoy", 0, "Operating normally", "Mendota Buoy");
+        var services = TestApi.AppServices();
+        var viewModel = services.GetRequiredService<WaterColumnViewModel>();
+        await viewModel.InitializeCommand.ExecuteAsync(null);
+        Assert.True(viewModel.DeviceStatus.IsTemporaryIssue);
+
+        services.GetRequiredService<IDeviceDataService>().SetRefreshInterval(0);
+        await api.PostAsync("mendota", "buoy", TestApi.Reading(typeof(MendotaBuoySensors)));
+        await viewModel.RefreshCommand.ExecuteAsync(null);
+
+        Assert.True(viewModel.HasData);
+        Assert.False(viewModel.DeviceStatus.IsTemporaryIssue);
+    }
+
+    [Fact]
     public async Task An_unreachable_api_shows_a_temporary_connection_issue_with_the_error()
     {
         var api = await TestApi.StartAsync();

@@ -73,15 +73,22 @@ public class TowerTests
     }
 
     [Fact]
-    public async Task An_operational_tower_without_data_is_a_temporary_issue()
+    public async Task An_operational_tower_without_data_is_a_temporary_issue_until_a_refresh_brings_data()
     {
         await using var api = await TowerAsync(0, "Operating normally", reading: false);
-        var viewModel = TestApi.AppServices().GetRequiredService<TowerDataViewModel>();
+        var services = TestApi.AppServices();
+        var viewModel = services.GetRequiredService<TowerDataViewModel>();
 
         await viewModel.InitializeCommand.ExecuteAsync(null);
 
         Assert.True(viewModel.DeviceStatus.IsTemporaryIssue);
         Assert.StartsWith("The tower is operational but data is temporarily unavailable", viewModel.DeviceStatus.StatusMessage);
+
+        services.GetRequiredService<IDeviceDataService>().SetTowerRefreshInterval(0);
+        await api.PostAsync("galrazo", "tower", TestApi.Reading(typeof(GalrazoTowerSensors)));
+        await viewModel.RefreshCommand.ExecuteAsync(null);
+        Assert.True(viewModel.HasData);
+        Assert.False(viewModel.DeviceStatus.IsTemporaryIssue);
     }
 
     [Fact]
