@@ -56,7 +56,8 @@ namespace FenroTo.Services
         }
 
         /// <summary>
-        /// Drops all cached buoy and tower data when the preferred unit system changes
+        /// Drops the converted buoy and tower data when the preferred unit system changes; the raw
+        /// JSON stays, so it is converted again within the throttle window
         /// </summary>
         private void OnSettingsChanged(object sender, SettingsChangedEventArgs e)
         {
@@ -64,9 +65,7 @@ namespace FenroTo.Services
             {
                 _logger.LogInformation("Unit system changed, invalidating cached buoy data");
                 _cachedBuoyData = null;
-                _cachedRawBuoyData = null;
                 _cachedTowerData = null;
-                _cachedRawTowerData = null;
             }
         }
 

@@ -196,7 +196,7 @@ namespace FenroTo.ViewModel
             StatusMessage = "Changes canceled";
             
             // Clear status message after delay
-            Task.Delay(2000).ContinueWith(_ => StatusMessage = string.Empty);
+            Task.Delay(2000).ContinueWith(_ => MainThread.BeginInvokeOnMainThread(() => StatusMessage = string.Empty));
         }
     }
 }

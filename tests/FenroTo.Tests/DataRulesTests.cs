@@ -14,7 +14,7 @@ namespace FenroTo.Tests;
 public class DataRulesTests
 {
     [Fact]
-    public async Task Device_data_is_served_from_cache_inside_the_window_and_fetched_again_after_a_unit_change()
+    public async Task Device_data_is_served_from_cache_inside_the_window_and_converted_again_after_a_unit_change()
     {
         await using var api = await TestApi.StartAsync();
         await api.PostAsync("mendota", "buoy", TestApi.Reading(typeof(MendotaBuoySensors), (MendotaBuoySensors.AirTemperature, 20)));
@@ -27,7 +27,7 @@ public class DataRulesTests
 
         services.GetRequiredService<IAppSettings>().PreferredUnitSystem = UnitSystem.Imperial;
         var converted = (await deviceData.GetLatestBuoyDataAsync()).WeatherSensors.Single(s => s.Name == "Air Temperature");
-        Assert.Equal((86.0, "°F"), (converted.Value, converted.Unit));
+        Assert.Equal((68.0, "°F"), (converted.Value, converted.Unit));
     }
 
     [Fact]

@@ -18,7 +18,7 @@ public partial class ExpandableDataGroup : ContentView
              nameof(Items),
              typeof(ObservableCollection<MeasurementItem>),
              typeof(ExpandableDataGroup),
-             new ObservableCollection<MeasurementItem>());
+             defaultValueCreator: _ => new ObservableCollection<MeasurementItem>());
 
     public ExpandableDataGroup()
     {
