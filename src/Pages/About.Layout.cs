@@ -75,7 +75,7 @@ namespace FenroTo.Pages
             var creditsStack = new VerticalStackLayout { Spacing = 10 };
             creditsStack.Add(CreateHeading("Credits"));
             creditsStack.Add(CreateBoundLink(nameof(AboutViewModel.CreditsAuthor), nameof(AboutViewModel.CreditsAuthorUrl), "Author: {0}"));
-            creditsStack.Add(CreateBodyLabel(nameof(AboutViewModel.Credits2), "Thanks to: {0}"));
+            creditsStack.Add(CreateBodyLabel(nameof(AboutViewModel.CreditsThanks), "Thanks to: {0}"));
             var originalAppLink = CreateLink(nameof(AboutViewModel.ElbevoAttributionUrl));
             originalAppLink.Text = "Pat Sample for the original Lake Mendota Buoy app";
             creditsStack.Add(originalAppLink);

@@ -37,7 +37,7 @@ public partial class AboutViewModel : ObservableObject
     string creditsAuthorUrl = "https://author.example/";
 
     [ObservableProperty]
-    string credits2 = "Jordan, Casey, Morgan (Pepper and Socks ᓚᘏᗢ)";
+    string creditsThanks = "Jordan, Casey, Morgan (Pepper and Socks ᓚᘏᗢ)";
 
     [ObservableProperty]
     string attribution = "Data provided courtesy of Space Science and Engineering Center, University of Wisconsin-Madison.";
