@@ -1,3 +1,4 @@
+using FenroTo.Constants;
 using FenroTo.DataModels;
 using FenroTo.Services.Interfaces;
 using System.Net.Http.Json;
@@ -112,7 +113,7 @@ public class InstrumentStatusService : IInstrumentStatusService
     /// </summary>
     public Task<InstrumentStatus> GetMendotaBuoyStatusAsync(bool forceRefresh = false)
     {
-        return GetInstrumentStatusAsync("mendota", "buoy", forceRefresh);
+        return GetInstrumentStatusAsync(DeviceConstants.MendotaSiteId, DeviceConstants.MendotaBuoyDeviceId, forceRefresh);
     }
 
     /// <summary>
@@ -120,7 +121,7 @@ public class InstrumentStatusService : IInstrumentStatusService
     /// </summary>
     public Task<InstrumentStatus> GetGalrazoTowerStatusAsync(bool forceRefresh = false)
     {
-        return GetInstrumentStatusAsync("galrazo", "tower", forceRefresh);
+        return GetInstrumentStatusAsync(DeviceConstants.GalrazoTowerSiteId, DeviceConstants.GalrazoTowerDeviceId, forceRefresh);
     }
 
     /// <summary>

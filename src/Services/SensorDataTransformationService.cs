@@ -1,3 +1,4 @@
+using FenroTo.Constants;
 using FenroTo.DataModels;
 using FenroTo.Services.Interfaces;
 using FenroTo.ViewModel;
@@ -40,7 +41,7 @@ public class SensorDataTransformationService : ISensorDataTransformationService
 
             await Task.CompletedTask;
 
-            return _buoyMapper.MapToDevice(response, "buoy", "Mendota Buoy");
+            return _buoyMapper.MapToDevice(response, DeviceConstants.MendotaBuoyDeviceId, "Mendota Buoy");
         }
         catch (Exception ex)
         {
@@ -65,7 +66,7 @@ public class SensorDataTransformationService : ISensorDataTransformationService
 
             await Task.CompletedTask;
 
-            return _towerMapper.MapToDevice(response, "tower", "GALRAZO Tower");
+            return _towerMapper.MapToDevice(response, DeviceConstants.GalrazoTowerDeviceId, "GALRAZO Tower");
         }
         catch (Exception ex)
         {

@@ -93,10 +93,9 @@ public partial class MendotaBuoyViewModelBase : ObservableObject, IDisposable
         _appStateService.PropertyChanged += OnAppStatePropertyChanged;
 
         // Set refresh rate display
-        var refreshRateSeconds = 30;
         // With 30 seconds, FormatTimeSpan takes the seconds branch and gives "30s". RefreshAsync
         // puts this text into its rate-limit message.
-        RefreshRateDisplay = FormatTimeSpan(TimeSpan.FromSeconds(refreshRateSeconds));
+        RefreshRateDisplay = FormatTimeSpan(TimeSpan.FromSeconds(DeviceConstants.BuoyDataApiMinInterval));
     }
 
     /// <summary>
@@ -165,8 +164,7 @@ public partial class MendotaBuoyViewModelBase : ObservableObject, IDisposable
             }
 
             // Set refresh rate display
-            var refreshRateSeconds = 30;
-            RefreshRateDisplay = FormatTimeSpan(TimeSpan.FromSeconds(refreshRateSeconds));
+            RefreshRateDisplay = FormatTimeSpan(TimeSpan.FromSeconds(DeviceConstants.BuoyDataApiMinInterval));
 
             _logger.LogInformation("View model initialized with cached data");
         }
